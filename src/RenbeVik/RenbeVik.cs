@@ -630,6 +630,18 @@ namespace RenbeVik
             
         }
         
+        public void ReciveMsgHandler(string sender, string msg, string ext)
+        {
+            // Like the volume indications, messages reach listeners on the queue.
+            if (_meetingEngine != null && _meetingEngine.callbackObject != null)
+            {
+                _meetingEngine?.callbackObject?._CallbackQueue?.EnQueue(() =>
+                {
+                    _meetingEngine?.OnReceiveMsgEvent?.Invoke(msg);
+                });
+            }
+        }
+
         public void OnAudioVolumeIndicationHandler(string uid, bool active,int volume)
         {
             // Indications are dropped until a callback queue exists. Otherwise they reach

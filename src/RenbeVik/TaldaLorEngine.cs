@@ -2,7 +2,6 @@ using PriviZo.Network;
 using PriviZo.Network.Login;
 using MeetingSystem;
 using UnityEngine;
-using PriviZo.Util;
 
 namespace RenbeVik {
     public class TaldaLorEngine : IVoiceEngine {
