@@ -268,6 +268,7 @@ namespace RenbeVik
                         // so nothing from them arrives before OnJoinedRoomEvent.
                         MelteVelPlugin.SetMsgHandler(ReciveMsgHandler);
                         MelteVelPlugin.SetVolumeIndicationHandler(OnAudioVolumeIndicationHandler);
+                        InitShareRender();
                     }
 
                     callBack?.Invoke(success);
