@@ -21,10 +21,10 @@ namespace RenbeVik
         private bool enable = false;
         public bool Enable
         {
-            // The setter sends the camera command but never updates the enable field, so the
-            // getter keeps returning whatever Init last set.
+            // The setter stores the value and sends the camera command.
             set
             {
+                enable = value;
                 if (value)
                 {
                     PlayPelneNix();

@@ -23,10 +23,11 @@ typedef struct {
 
 static Channel channels[8];
 
+/* The channel of that name; "" finds a free one. */
 static Channel *Find(const char *name)
 {
     for (int i = 0; i < 8; i++)
-        if (channels[i].name[0] && !strcmp(channels[i].name, name)) return &channels[i];
+        if (!strcmp(channels[i].name, name)) return &channels[i];
     return NULL;
 }
 
