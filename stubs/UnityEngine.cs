@@ -146,7 +146,8 @@ namespace UnityEngine
             Time.time += FrameTime;
             foreach (var behaviour in behaviours.ToArray())
             {
-                Call(behaviour, "Update");
+                if (!behaviour.destroyed)
+                    Call(behaviour, "Update");
             }
             foreach (var coroutine in coroutines.ToArray())
             {

@@ -26,15 +26,6 @@ internal static class Host
         }
         Assert.True(done(), "timed out");
     }
-
-    public static void PlayFrames(int count, IMeetingEngine engine = null)
-    {
-        for (int i = 0; i < count; i++)
-        {
-            EngineLoop.PlayFrame();
-            engine?.OnUpdateReciveMessageAciton?.Invoke();
-        }
-    }
 }
 
 /// <summary>Starts the gateway stand-in on a free loopback port, with MEETING_GATEWAY pointing at it.</summary>

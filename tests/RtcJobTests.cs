@@ -103,7 +103,7 @@ public class RtcJobTests : GatewayTest
             queued._CallbackQueue.EnQueue(() => ran.Add(number));
         }
         Assert.Empty(ran);
-        Host.PlayFrames(1);
+        UnityEngine.EngineLoop.PlayFrame();
         queued.Release();
         Assert.Equal(Enumerable.Range(1, 250), ran);
     }
