@@ -3,7 +3,7 @@
 // from what it is given. Not the real module.
 namespace BestHTTP
 {
-    public enum HTTPMethods { Get, Head, Post, Put, Delete, Patch }
+    public enum HTTPMethods { Post }
 }
 
 namespace PriviZo.Network
