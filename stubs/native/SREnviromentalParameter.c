@@ -45,17 +45,27 @@ static void Inbox(const char *name, int server, char *path, int create)
 
 static int IsMessage(const struct dirent *entry) { return entry->d_name[0] != '.'; }
 
-static void Clear(const char *inbox)
+/* Takes every message in the inbox, oldest first, and hands each to the handler, if any. */
+static int Take(const char *inbox, MsgHandler handler)
 {
+    char path[1280];
     struct dirent **names;
     int count = scandir(inbox, &names, IsMessage, alphasort);
-    char path[1280];
     for (int i = 0; i < count; i++) {
         snprintf(path, sizeof path, "%s/%s", inbox, names[i]->d_name);
-        unlink(path);
         free(names[i]);
+        FILE *file = fopen(path, "rb");
+        if (!file) continue;
+        char message[65536];
+        int size = (int)fread(message, 1, sizeof message - 1, file);
+        fclose(file);
+        unlink(path);
+        message[size] = 0;
+        int routeSize = (int)strlen(message) + 1;
+        if (handler && routeSize <= size) handler(message, message + routeSize, size - routeSize);
     }
     if (count > 0) free(names);
+    return count < 0 ? UnKnown : OK;
 }
 
 int Initialize(const char *szServerName, int bServer)
@@ -68,9 +78,9 @@ int Initialize(const char *szServerName, int bServer)
     Inbox(szServerName, bServer, inbox, 1);
     if (!bServer) {
         /* the client opens a new session: what an earlier session left is dropped */
-        Clear(inbox);
+        Take(inbox, NULL);
         Inbox(szServerName, 1, inbox, 0);
-        Clear(inbox);
+        Take(inbox, NULL);
     }
     strcpy(channel->name, szServerName);
     channel->server = bServer;
@@ -87,10 +97,14 @@ int RegMsgHandler(const char *szServerName, MsgHandler pFunc)
     return OK;
 }
 
+/* Closing a side drops what was left unread for it, so no later session reads it. */
 int CloseWRParameterCache(const char *szServerName)
 {
     Channel *channel = Find(szServerName);
     if (!channel) return NotInitialized;
+    char inbox[1024];
+    Inbox(szServerName, channel->server, inbox, 0);
+    Take(inbox, NULL);
     memset(channel, 0, sizeof *channel);
     return OK;
 }
@@ -121,23 +135,7 @@ int UpdateData(const char *szServerName)
 {
     Channel *channel = Find(szServerName);
     if (!channel) return NotInitialized;
-    char inbox[1024], path[1280];
+    char inbox[1024];
     Inbox(szServerName, channel->server, inbox, 0);
-    struct dirent **names;
-    int count = scandir(inbox, &names, IsMessage, alphasort);
-    for (int i = 0; i < count; i++) {
-        snprintf(path, sizeof path, "%s/%s", inbox, names[i]->d_name);
-        free(names[i]);
-        FILE *file = fopen(path, "rb");
-        if (!file) continue;
-        char message[65536];
-        int size = (int)fread(message, 1, sizeof message - 1, file);
-        fclose(file);
-        unlink(path);
-        message[size] = 0;
-        int routeSize = (int)strlen(message) + 1;
-        if (channel->handler && routeSize <= size) channel->handler(message, message + routeSize, size - routeSize);
-    }
-    if (count > 0) free(names);
-    return count < 0 ? UnKnown : OK;
+    return Take(inbox, channel->handler);
 }
