@@ -2,6 +2,7 @@
 // creates the real classes and drives every job with the input from its command line.
 // Usage: Example.exe ROOM NICK MESSAGE, with MEETING_GATEWAY pointing at the gateway.
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.Linq;
 using System.Threading;
@@ -57,8 +58,9 @@ static class Program
             return 1;
 
         int lists = 0;
-        engine.GetUserconferences(list => { lists++; Console.WriteLine("my conferences: " + string.Join(", ", list.Select(c => $"{c.conference_id} '{c.name}'"))); });
-        engine.GetUserAppointConferences(list => { lists++; Console.WriteLine("appointed conferences: " + string.Join(", ", list.Select(c => $"{c.conference_id} '{c.name}'"))); });
+        Action<List<UserJoinConferenceInfo>> Print(string what) => list => { lists++; Console.WriteLine(what + string.Join(", ", list.Select(c => $"{c.conference_id} '{c.name}'"))); };
+        engine.GetUserconferences(Print("my conferences: "));
+        engine.GetUserAppointConferences(Print("appointed conferences: "));
         engine.GetOnLineConferenceMemberListById(conferenceId, list => { lists++; Console.WriteLine("members: " + string.Join(", ", list.Select(m => $"'{m.NickName}' ({m.Ext ?? "no tag"})"))); });
         PlayUntil("lists", () => lists == 3);
 
