@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using MeetingSystem;
@@ -6,9 +7,17 @@ using Xunit;
 public class GatewayJobTests : GatewayTest
 {
     [Fact]
-    public void InitLogsInThenAnswersFromCache()
+    public void InitLogsInAfterAFailedLoginThenAnswersFromCache()
     {
         var engine = new RenbeVik.RenbeVik();
+        string gateway = Environment.GetEnvironmentVariable("MEETING_GATEWAY");
+        Environment.SetEnvironmentVariable("MEETING_GATEWAY", "http://127.0.0.1:1");
+        bool? failed = null;
+        engine.Init(false, (ok, id) => failed = !ok);
+        Host.PlayUntil(() => failed != null);
+        Assert.True(failed);
+        Environment.SetEnvironmentVariable("MEETING_GATEWAY", gateway);
+
         string uid = null;
         engine.Init(false, (ok, id) => uid = ok ? id : "failed");
         Host.PlayUntil(() => uid != null);

@@ -56,14 +56,18 @@ public class RtcJobTests : GatewayTest
     {
         JoinDaily();
         var states = new List<string>();
-        byte[] frame = null;
+        var frames = new List<byte[]>();
         engine.OnRemoteScreenCastStateChanged = state => states.Add(state + "/" + engine.GetRemoteScreenCastState());
-        engine.OnRenderVideoFrame = (width, height, data) => frame = data;
+        engine.OnRenderVideoFrame = (width, height, data) => frames.Add(data);
         Assert.True(engine.GetSystemMonitors() > 0);
 
         engine.StartScreenCaptureByDisplayId(0, 0, 0, 320, 180, 15, 1000, false);
-        Host.PlayUntil(() => frame != null, engine);
-        Assert.Equal(320 * 180 * 3 / 2, frame.Length);
+        // Pumped twice before the frame plays: each frame keeps its own bytes.
+        engine.OnUpdateReciveMessageAciton();
+        engine.OnUpdateReciveMessageAciton();
+        Host.PlayUntil(() => frames.Count >= 2, engine);
+        Assert.Equal(320 * 180 * 3 / 2, frames[0].Length);
+        Assert.NotEqual(frames[0], frames[1]);
         engine.StopScreenCapture();
         Host.PlayUntil(() => states.Count == 2, engine);
         Assert.Equal(new[] { "1/1", "0/0" }, states);

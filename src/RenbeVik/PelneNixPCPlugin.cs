@@ -42,15 +42,16 @@ namespace RenbeVik
 
         public void Init()
         {
-            // The companion program is started on every call, even when the shared-memory channel
-            // is already set up; only the channel setup is guarded by isInit.
-            string ndPath = Path.Combine(Application.dataPath, "../Plugins/PelneNix/Project.exe");
-            Process process = new Process();
-            process.StartInfo.FileName = ndPath;
-            process.StartInfo.WindowStyle = ProcessWindowStyle.Minimized;
-            process.Start();
+            // The companion program is started once, with the shared-memory channel, until Close.
             if (!isInit)
             {
+                string ndPath = Path.Combine(Application.dataPath, "../Plugins/PelneNix/Project.exe");
+                using (Process process = new Process())
+                {
+                    process.StartInfo.FileName = ndPath;
+                    process.StartInfo.WindowStyle = ProcessWindowStyle.Minimized;
+                    process.Start();
+                }
                 Debug.LogError("内存写入初始化");
                 // The channel must be initialized before the handler is registered, and both
                 // before any WriteData or UpdateData call on ServerName.
@@ -107,16 +108,16 @@ namespace RenbeVik
         }
         private string GetStringFromBytes(byte[] btInput, int nSize, bool bUseUTF8 = false)
         {
-            // Every nonzero byte is counted, wherever it sits, and the result is used as a length
-            // from the start. For bytes "ab\0c", nLength is 3, so the decoded text is "ab\0".
+            // The text ends at the first zero byte: for bytes "ab\0c" it is "ab".
             int nLength = 0;
             //计算有效数组大小
             for (int index = 0; index < nSize; index++)
             {
-                if (btInput[index] != 0)
+                if (btInput[index] == 0)
                 {
-                    nLength++;
+                    break;
                 }
+                nLength++;
             }
             //计算出字符串
             string sRet = "nothing";

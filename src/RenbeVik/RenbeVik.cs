@@ -83,7 +83,7 @@ namespace RenbeVik
         }
         /// <summary>
         /// Later calls skip the login and report true with the cached uid, even while the first
-        /// login request is still pending or after it failed. The uid is then null.
+        /// login request is still pending. The uid is then null. A failed login is tried again.
         /// </summary>
         public void Init(bool isSpectator , Action<bool, string> callBack = null)
         {
@@ -120,6 +120,10 @@ namespace RenbeVik
                         loginMeetingInfo.DeSer(jsonData);
                         _loginMeetingInfo = loginMeetingInfo;
                         uId = _loginMeetingInfo?.user_info?.uid;
+                    }
+                    else
+                    {
+                        isInit = false;
                     }
                     if (callBack != null)
                     {
@@ -226,7 +230,6 @@ namespace RenbeVik
                     break;
             }
 
-            joinMeetingInfo.from_device_detail = "None";
             JsonData jsonData = new JsonData();
             joinMeetingInfo.Ser(jsonData);
             this.GetMonoTest().StartCoroutine(UnityWebRequestHelp.WebRequest(
@@ -263,7 +266,10 @@ namespace RenbeVik
                         // the HTTP result.
                         success = MelteVelPlugin.DebugError(MelteVelPlugin.JoinChannelRoom(joinMeetingInfoResPo.token, joinMeetingInfoResPo.conference_id, nickName, ext));
 
-                        OnJoinedRoomEvent?.Invoke(joinMeetingInfoResPo?.name);
+                        if (success)
+                        {
+                            OnJoinedRoomEvent?.Invoke(joinMeetingInfoResPo?.name);
+                        }
                         // The message and volume handlers are attached only after the join call,
                         // so nothing from them arrives before OnJoinedRoomEvent.
                         MelteVelPlugin.SetMsgHandler(ReciveMsgHandler);
@@ -589,15 +595,15 @@ namespace RenbeVik
             // Frames are dropped if no callback queue exists yet.
             if (_meetingEngine != null && _meetingEngine.callbackObject != null)
             {
-                // The copy from source runs when the queue executes, not inside the native
-                // callback, and takes width*height*1.5 bytes.
-                _meetingEngine?.callbackObject?._CallbackQueue?.EnQueue(() => {
-                
+                // The copy from source, width*height*1.5 bytes, runs inside the native callback,
+                // while the buffer is valid; the queue hands on the copy.
                 int len = (int)(width * height * 1.5);
 	
                 byte[] bytes = new byte[len];
                 Marshal.Copy(source, bytes, 0, len);
 			
+                _meetingEngine?.callbackObject?._CallbackQueue?.EnQueue(() => {
+                
                 _meetingEngine?.OnRenderVideoFrame?.Invoke(width, height, bytes);
                 
                 });

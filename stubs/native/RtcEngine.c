@@ -17,16 +17,11 @@ typedef struct Event {
     struct Event *next;
 } Event;
 
-typedef struct Frame {
-    struct Frame *next;
-    unsigned char data[];
-} Frame;
-
 static const int MONITORS = 1, VOICE_LEVEL = 80;
 static int engine, joined, capturing, observing, width, height, frameNumber;
 static char *member, *memberExt;
 static Event *first, *last;
-static Frame *frames; /* every frame buffer stays valid until the engine is destroyed */
+static unsigned char *frame; /* the engine's own buffer: valid during the callback, then reused */
 static MsgHandler onMsg;
 static VolumeHandler onVolume;
 static CastStateHandler onCastState;
@@ -122,12 +117,10 @@ void UpdateReciveMessage(void)
     }
     if (capturing && observing && onFrame) {
         int size = width * height * 3 / 2;
-        Frame *frame = malloc(sizeof(Frame) + size);
-        for (int i = 0; i < size; i++) frame->data[i] = (unsigned char)(i + frameNumber);
-        frame->next = frames;
-        frames = frame;
+        frame = realloc(frame, size);
+        for (int i = 0; i < size; i++) frame[i] = (unsigned char)(i + frameNumber);
         frameNumber++;
-        onFrame(0, frame->data, width, height);
+        onFrame(0, frame, width, height);
     }
 }
 
@@ -136,11 +129,8 @@ int DestroyRecEngine(void)
     if (!engine) return 1;
     LeaveChannel(0);
     UpdateReciveMessage();
-    while (frames) {
-        Frame *frame = frames;
-        frames = frame->next;
-        free(frame);
-    }
+    free(frame);
+    frame = NULL;
     engine = 0;
     return 0;
 }
