@@ -19,7 +19,7 @@ public class Gateway
 
     private class Conference
     {
-        public string id, name, begin_time;
+        public string id, name;
         public int if_appoint, status;
         public User creator;
         public readonly Dictionary<User, string> members = new Dictionary<User, string>();
@@ -107,7 +107,7 @@ public class Gateway
             return Error(answer, 401, "unknown nd-meeting-token");
         if (post == "/v2/api/conferences")
         {
-            var conference = new Conference { id = (++lastId).ToString(), name = (string)sent["name"], if_appoint = (int)sent["if_appoint"], begin_time = (string)sent["begin_time"], creator = caller };
+            var conference = new Conference { id = (++lastId).ToString(), name = (string)sent["name"], if_appoint = (int)sent["if_appoint"], creator = caller };
             conferences[conference.id] = conference;
             answer["conference_id"] = conference.id;
             return 200;
