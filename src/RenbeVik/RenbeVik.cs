@@ -41,8 +41,8 @@ namespace RenbeVik
         private int m_RemoteScreenCastState = 0;
 
         
-        private MsgReciveDelegate m_reciveHnader = null;
-        private VideoRenderDelegete m_videoRenderHander = null;
+        private MsgReciveDelegate m_reciveHandler = null;
+        private VideoRenderDelegete m_videoRenderHandler = null;
         private System.Action _onUpdateReciveMessageAciton;
         public System.Action OnUpdateReciveMessageAciton
         {
@@ -101,9 +101,9 @@ namespace RenbeVik
             // The Authorization header is computed before the coroutine starts. The response is
             // parsed as JSON into _loginMeetingInfo, whose token every later gateway request
             // needs.
-            this.GetMonoTest().StartCoroutine(UnityWebRequestHelp.WebRequest(
+            this.GetCallbackQueue().StartCoroutine(UnityWebRequestHelp.WebRequest(
                 "https://conf-gateway.example/v2/api/login",
-                new UploadHandlerRaw(Encoding.Default.GetBytes(CreateMeetingJsonFile())),
+                new UploadHandlerRaw(Encoding.Default.GetBytes(CreateLoginJson())),
                 new Dictionary<string, string>()
                 {
                     {"Content-Type", "application/json"},
@@ -135,8 +135,8 @@ namespace RenbeVik
             // Set right after the request starts, not when it completes, so a second Init during
             // the request does not send another login.
             isInit = true;
-            m_reciveHnader = new MsgReciveDelegate(ReceiveIOSMsg);
-            m_videoRenderHander = new VideoRenderDelegete(VideoRenderHander);
+            m_reciveHandler = new MsgReciveDelegate(ReceiveIOSMsg);
+            m_videoRenderHandler = new VideoRenderDelegete(VideoRenderHandler);
             m_RemoteScreenCastState = 0;
             OnUpdateReciveMessageAciton = UpdateReciveMsg;
 
@@ -169,7 +169,7 @@ namespace RenbeVik
             creatMeetingInfo.Ser(jsonData);
             // _loginMeetingInfo.token is read while the header dictionary is built. Calling this
             // before the login has finished throws here, before any request is sent.
-            this.GetMonoTest().StartCoroutine(UnityWebRequestHelp.WebRequest(
+            this.GetCallbackQueue().StartCoroutine(UnityWebRequestHelp.WebRequest(
                 "https://conf-gateway.example/v2/api/conferences",
                 new UploadHandlerRaw(Encoding.Default.GetBytes(jsonData.ToJson())),
                 new Dictionary<string, string>()
@@ -232,7 +232,7 @@ namespace RenbeVik
 
             JsonData jsonData = new JsonData();
             joinMeetingInfo.Ser(jsonData);
-            this.GetMonoTest().StartCoroutine(UnityWebRequestHelp.WebRequest(
+            this.GetCallbackQueue().StartCoroutine(UnityWebRequestHelp.WebRequest(
                 "https://conf-gateway.example/v2/api/conferences/" + roomId + "/adds",
                 new UploadHandlerRaw(Encoding.Default.GetBytes(jsonData.ToJson())),
                 new Dictionary<string, string>()
@@ -299,7 +299,7 @@ namespace RenbeVik
             // The token is read synchronously, so login must have completed. The callback gets
             // null on HTTP failure or when no list is parsed, and an empty list when the service
             // returns none.
-            this.GetMonoTest().StartCoroutine(UnityWebRequestHelp.WebRequest("https://conf-gateway.example/v2/api/log/user_conferences",
+            this.GetCallbackQueue().StartCoroutine(UnityWebRequestHelp.WebRequest("https://conf-gateway.example/v2/api/log/user_conferences",
                 null, new Dictionary<string, string>{
                 {"Content-Type", "application/json"},
                     {"nd-meeting-token" , _loginMeetingInfo.token},
@@ -345,7 +345,7 @@ namespace RenbeVik
         {
             // This maps the result the same way as GetUserconferences. Only id and name are kept
             // from each entry.
-            this.GetMonoTest().StartCoroutine(UnityWebRequestHelp.WebRequest(
+            this.GetCallbackQueue().StartCoroutine(UnityWebRequestHelp.WebRequest(
                 "https://conf-gateway.example/v2/api/conferences/appoints", null, new Dictionary<string, string>{
                     {"Content-Type", "application/json"},
                     {"nd-meeting-token" , _loginMeetingInfo.token},
@@ -387,7 +387,7 @@ namespace RenbeVik
 
         public void GetOnLineConferenceMemberListById(string conferenceId, Action<List<ConferenceMemberInfo>> callback)
         {
-            this.GetMonoTest().StartCoroutine(UnityWebRequestHelp.WebRequest(
+            this.GetCallbackQueue().StartCoroutine(UnityWebRequestHelp.WebRequest(
                 $"https://conf-gateway.example/v2/api/conferences/{conferenceId}/members",null, new Dictionary<string, string>{
                     {"Content-Type", "application/json"},
                     {"nd-meeting-token" , _loginMeetingInfo.token},
@@ -457,7 +457,7 @@ namespace RenbeVik
             MelteVelPlugin.SendRtcMessage(System.Text.Encoding.UTF8.GetString(System.Text.Encoding.UTF8.GetBytes(msg)), 0);
         }
 
-        private class ScreenCapturParan
+        private class ScreenCaptureParam
         {
             public string displayId;
             public string width;
@@ -468,7 +468,7 @@ namespace RenbeVik
         {
             // Cleared so the next Init logs in again.
             isInit = false;
-            // The callback object is released but the reference is kept, so GetMonoTest will
+            // The callback object is released but the reference is kept, so GetCallbackQueue will
             // return the same object afterwards.
             callbackObject?.Release();
             Debug.Log("UnLoad RenbeVik");
@@ -476,7 +476,7 @@ namespace RenbeVik
 
         }
 
-        private string CreateMeetingJsonFile()
+        private string CreateLoginJson()
         {
             JsonData login = new JsonData();
             login["type"] = "uc";
@@ -516,7 +516,7 @@ namespace RenbeVik
 
         #endregion
 
-        public MelteVelCallbackQueue GetMonoTest()
+        public MelteVelCallbackQueue GetCallbackQueue()
         {
             // Created lazily, so every request and queued callback shares one queue.
             if (callbackObject == null)
@@ -529,21 +529,21 @@ namespace RenbeVik
         public delegate void VideoRenderDelegete( int width,int height,int strideY, int strideU, int strideV, IntPtr dataY, IntPtr dataU, IntPtr dataV);
 
         [MonoPInvokeCallback(typeof(RenbeVik.VideoRenderDelegete))]
-        static void VideoRenderHander(int width, int height, int strideY, int strideU, int strideV, IntPtr dataY, IntPtr dataU, IntPtr dataV)
+        static void VideoRenderHandler(int width, int height, int strideY, int strideU, int strideV, IntPtr dataY, IntPtr dataU, IntPtr dataV)
         {
             // new texture byte length
-            int byteLastyLen = (int)(width * height * 1.5f);
+            int byteLength = (int)(width * height * 1.5f);
 
             // len*4/6 equals width*height and len*5/6 equals 1.25*width*height, the plane offsets
             // in a packed buffer.
-            int sU = byteLastyLen * 4 / 6;
-            int sV = byteLastyLen * 5 / 6;
+            int sU = byteLength * 4 / 6;
+            int sV = byteLength * 5 / 6;
 
             int Ylen = width * height;
             int Ulen = (width * height) >> 2;
             int Vlen = (width * height) >> 2;
 
-            byte[] bytes = new byte[byteLastyLen];
+            byte[] bytes = new byte[byteLength];
 
             // Only width*height bytes are copied per row set, so the strides are not used. This
             // assumes each stride equals its plane width.
@@ -557,8 +557,8 @@ namespace RenbeVik
         public void StartScreenCaptureByDisplayId(int displayId, int x, int y, int width, int height, int frameRate, int bitrate, bool captureMouseCursor)
         {
             // This JSON is built only for the log line. The native call takes the raw arguments.
-            ScreenCapturParan screenCapturParan = new ScreenCapturParan() { displayId = displayId.ToString(), width = width.ToString(), height = height.ToString() };
-            string str = JsonMapper.ToJson(screenCapturParan);
+            ScreenCaptureParam screenCaptureParam = new ScreenCaptureParam() { displayId = displayId.ToString(), width = width.ToString(), height = height.ToString() };
+            string str = JsonMapper.ToJson(screenCaptureParam);
             string str0 = Encoding.UTF8.GetString(Encoding.UTF8.GetBytes(str));
             int len = Encoding.UTF8.GetByteCount(str0);
             // A negative displayId makes uint.Parse throw an OverflowException.
