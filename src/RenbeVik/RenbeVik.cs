@@ -255,7 +255,7 @@ namespace RenbeVik
                         Debug.LogError("ExePath:" + melteVelExePath);
                         // The native engine is created only after the gateway accepts the join,
                         // and before the channel is joined.
-                        MelteVelPlugin.CreatRecEngine(Encoding.UTF8.GetString(Encoding.UTF8.GetBytes(melteVelExePath)));
+                        MelteVelPlugin.CreatRecEngine(melteVelExePath);
 
                         // Null is replaced with "" before it is passed to the native join.
                         if (ext == null)
@@ -454,7 +454,7 @@ namespace RenbeVik
         public void SendRequest(string msg)
         {
             // The size argument is always 0.
-            MelteVelPlugin.SendRtcMessage(System.Text.Encoding.UTF8.GetString(System.Text.Encoding.UTF8.GetBytes(msg)), 0);
+            MelteVelPlugin.SendRtcMessage(msg, 0);
         }
 
         private class ScreenCaptureParam
@@ -486,7 +486,7 @@ namespace RenbeVik
 
         public string GetAuthorization()
         {
-            PriviZo.Network.NetworkRequest networkRequest = new PriviZo.Network.NetworkRequest("conf-gateway.example", String.Format("/v2/api/login"), null, BestHTTP.HTTPMethods.Post);
+            PriviZo.Network.NetworkRequest networkRequest = new PriviZo.Network.NetworkRequest("conf-gateway.example", "/v2/api/login", null, BestHTTP.HTTPMethods.Post);
             networkRequest.scheme = "https://";
 
             //header
@@ -559,10 +559,9 @@ namespace RenbeVik
             // This JSON is built only for the log line. The native call takes the raw arguments.
             ScreenCaptureParam screenCaptureParam = new ScreenCaptureParam() { displayId = displayId.ToString(), width = width.ToString(), height = height.ToString() };
             string str = JsonMapper.ToJson(screenCaptureParam);
-            string str0 = Encoding.UTF8.GetString(Encoding.UTF8.GetBytes(str));
-            int len = Encoding.UTF8.GetByteCount(str0);
-            // A negative displayId makes uint.Parse throw an OverflowException.
-            MelteVelPlugin.StartScreenCaptureByDisplayId(uint.Parse(displayId.ToString()), x, y, width, height, frameRate, bitrate, captureMouseCursor);
+            int len = Encoding.UTF8.GetByteCount(str);
+            // A negative displayId throws an OverflowException.
+            MelteVelPlugin.StartScreenCaptureByDisplayId(checked((uint)displayId), x, y, width, height, frameRate, bitrate, captureMouseCursor);
 
             Debug.Log("开启共享: " + str + " size: " + len);
         }
