@@ -1,4 +1,3 @@
-using RenbeVik;
 using System;
 using System.Diagnostics;
 using System.IO;
@@ -76,8 +75,8 @@ namespace RenbeVik
         public void SendCloseMsg()
         {
             string closeData = "Quit";
-            int nDataSize = UTF8Encoding.UTF8.GetByteCount(closeData);
-            EnviromentalParameterUtil.WriteData(Const.ServerName, Const.ApplicationData, UTF8Encoding.UTF8.GetBytes(closeData), nDataSize);
+            int nDataSize = Encoding.UTF8.GetByteCount(closeData);
+            EnviromentalParameterUtil.WriteData(Const.ServerName, Const.ApplicationData, Encoding.UTF8.GetBytes(closeData), nDataSize);
         }
 
         public void Close()
@@ -94,17 +93,17 @@ namespace RenbeVik
         private void PlayPelneNix()
         {
             //开启摄像头
-            string closeData = "1";
-            int nDataSize = UTF8Encoding.UTF8.GetByteCount(closeData);
-            EnviromentalParameterUtil.WriteData(Const.ServerName, Const.SwitchWebCamera, UTF8Encoding.UTF8.GetBytes(closeData), nDataSize);
+            string cameraData = "1";
+            int nDataSize = Encoding.UTF8.GetByteCount(cameraData);
+            EnviromentalParameterUtil.WriteData(Const.ServerName, Const.SwitchWebCamera, Encoding.UTF8.GetBytes(cameraData), nDataSize);
         }
 
         private void StopPelneNix()
         {
             //关闭摄像头
-            string closeData = "0";
-            int nDataSize = UTF8Encoding.UTF8.GetByteCount(closeData);
-            EnviromentalParameterUtil.WriteData(Const.ServerName, Const.SwitchWebCamera, UTF8Encoding.UTF8.GetBytes(closeData), nDataSize);
+            string cameraData = "0";
+            int nDataSize = Encoding.UTF8.GetByteCount(cameraData);
+            EnviromentalParameterUtil.WriteData(Const.ServerName, Const.SwitchWebCamera, Encoding.UTF8.GetBytes(cameraData), nDataSize);
         }
         private string GetStringFromBytes(byte[] btInput, int nSize, bool bUseUTF8 = false)
         {
