@@ -86,7 +86,7 @@ namespace RenbeVik
 		
 		public static bool DebugError(int result)
         {
-            if (result == 0)
+            if (result == (int)ErrorState.OK)
             {
                 return true;
             }
